@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -9,7 +10,7 @@ namespace Mirilix.Examples
 {
 	/// <summary>
 	/// Plays the office add-in's settings dialog: one tab, with OK and Cancel wired to it.
-	/// Start: SettingsDialog.exe word
+	/// Start: SettingsDialog.exe word|excel
 	/// </summary>
 	public class SettingsDialog : Form
 	{
@@ -38,8 +39,15 @@ namespace Mirilix.Examples
 		/// <summary> The dialog as the add-in named pKind shows it. </summary>
 		public static SettingsDialog Create(string pKind)
 		{
-			ConversionSettings settings = new ConversionSettings("Word");
-			return new SettingsDialog(new WordConversionSettingsTab(), new DialogPlugin(settings, new DialogDoc("Document1.doc", null)));
+			if (pKind == "excel")
+				return CreateFor(new ExcelPageSetupTab(), new ConversionSettings("Excel"), new DialogDoc("Book1.xls", new SpreadsheetPageSetup("Excel")));
+			return CreateFor(new WordConversionSettingsTab(), new ConversionSettings("Word"), new DialogDoc("Document1.doc", null));
+		}
+
+		/// <summary> The dialog showing pTab, with the add-in's settings and open document. </summary>
+		public static SettingsDialog CreateFor(ATabin pTab, ConversionSettings pSettings, ANativeDoc pDoc)
+		{
+			return new SettingsDialog(pTab, new DialogPlugin(pSettings, pDoc));
 		}
 
 		[STAThread]
@@ -77,6 +85,34 @@ namespace Mirilix.Examples
 		public override void Initialize(object pNativeDoc)
 		{
 			m_sFullName = (string)pNativeDoc;
+		}
+	}
+
+	/// <summary>
+	/// The page setup as the spreadsheet program knows it: its default page setup and its papers.
+	/// </summary>
+	public class SpreadsheetPageSetup : APageSetup
+	{
+		public SpreadsheetPageSetup(string pAppName) : base(pAppName)
+		{
+		}
+
+		protected override Hashtable GetDefaultValues(ANativeDoc pDoc)
+		{
+			Hashtable values = new Hashtable();
+			// Margins in points, 72 to the inch.
+			values["PaperMarginTop"] = values["PaperMarginBottom"] = 54.0;
+			values["PaperMarginLeft"] = values["PaperMarginRight"] = 50.4;
+			values["PaperMarginHeader"] = values["PaperMarginFooter"] = 21.6;
+			values["UseZoom"] = 1;
+			values["Zoom"] = 100;
+			values["FitToPagesTall"] = values["FitToPagesWide"] = 1;
+			values["PrintComments"] = -4142;
+			values["PageOrientation"] = 1;
+			values["Medias"] = new ArrayList(new Media[] {
+				new Media("Letter", 8.5, 11, true), new Media("Legal", 8.5, 14, true),
+				new Media("A4", 8.27, 11.69, true), new Media("A3", 11.69, 16.54, true), new Media("Envelope #10", 4.12, 9.5, false) });
+			return values;
 		}
 	}
 }

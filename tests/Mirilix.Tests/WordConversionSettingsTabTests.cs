@@ -29,7 +29,7 @@ namespace Mirilix.Tests
 		{
 			if (m_oDialog != null)
 				m_oDialog.Dispose();
-			m_oDialog = new SettingsDialog(new WordConversionSettingsTab(), new DialogPlugin(pSettings, new DialogDoc("Document1.doc", null)));
+			m_oDialog = SettingsDialog.CreateFor(new WordConversionSettingsTab(), pSettings, new DialogDoc("Document1.doc", null));
 			m_oDialog.Show();
 			return m_oDialog;
 		}
