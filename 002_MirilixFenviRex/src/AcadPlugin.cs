@@ -181,6 +181,22 @@ namespace Mirilix.FenviRex
 
         internal bool DWFEnabled { get { return m_bEnableDWF; } }
 
+        /// <summary>
+        /// The host hands its application in: the add-in keeps it, creates its settings and
+        /// follows the host's document events and its own save-as events.
+        /// </summary>
+        public override void Initialize(object pApp)
+        {
+            InitializeNoApp();
+            base.Initialize(pApp);
+            m_oAcadApp = (AcadApplication)pApp;
+            m_oAcadApp.NewDrawing += OnDocNewX;
+            m_oAcadApp.EndOpen += OnDocOpenX;
+            m_oAcadApp.BeginSave += OnDocBeginSave;
+            OnSaveAsBegin += AcadPlugin_OnSaveAsBegin;
+            OnSaveAsEnd += AcadPlugin_OnSaveAsEnd;
+        }
+
         public override bool InitializeNoApp()
         {
             bool flag = true;

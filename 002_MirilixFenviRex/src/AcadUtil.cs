@@ -5,7 +5,6 @@ using System.Web;
 using Microsoft.Win32;
 
 using Mirilix.Utilities;
-using Mirilix.SDK.PushbuttonPub;
 
 
 namespace Mirilix.FenviRex
@@ -68,7 +67,7 @@ namespace Mirilix.FenviRex
 			{
 				// Any failure here, including a missing folder, is logged and swallowed so the
 				// caller never sees an exception.
-				log.Err(CLASS_NAME + "GetJobOptions()", null, e);
+				PushbuttonPub.log.Err(CLASS_NAME + "GetJobOptions()", null, e);
 			}
 			return joNames;
 		}
