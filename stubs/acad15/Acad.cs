@@ -58,16 +58,10 @@ namespace Mirilix.Interop.acad15
 		}
 	}
 
-	public class AcadDocuments : IEnumerable
+	/// <summary> The host's collections: counted and enumerated. </summary>
+	public class AcadCollection<T> : IEnumerable
 	{
-		private readonly AcadApplication m_oApp;
-		internal readonly List<AcadDocument> m_oList = new List<AcadDocument>();
-		private int m_iNewCount;
-
-		internal AcadDocuments(AcadApplication pApp)
-		{
-			m_oApp = pApp;
-		}
+		internal readonly List<T> m_oList = new List<T>();
 
 		public int Count
 		{
@@ -77,6 +71,17 @@ namespace Mirilix.Interop.acad15
 		public IEnumerator GetEnumerator()
 		{
 			return m_oList.GetEnumerator();
+		}
+	}
+
+	public class AcadDocuments : AcadCollection<AcadDocument>
+	{
+		private readonly AcadApplication m_oApp;
+		private int m_iNewCount;
+
+		internal AcadDocuments(AcadApplication pApp)
+		{
+			m_oApp = pApp;
 		}
 
 		/// <summary> A new, unsaved drawing. </summary>
@@ -192,20 +197,8 @@ namespace Mirilix.Interop.acad15
 		}
 	}
 
-	public class AcadLayouts : IEnumerable
+	public class AcadLayouts : AcadCollection<AcadLayout>
 	{
-		internal readonly List<AcadLayout> m_oList = new List<AcadLayout>();
-
-		public int Count
-		{
-			get { return m_oList.Count; }
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return m_oList.GetEnumerator();
-		}
-
 		public AcadLayout Item(string pName)
 		{
 			AcadLayout layout = m_oList.Find(l => l.Name == pName);
@@ -230,19 +223,8 @@ namespace Mirilix.Interop.acad15
 		public string ViewToPlot { get; set; }
 	}
 
-	public class AcadViews : IEnumerable
+	public class AcadViews : AcadCollection<AcadView>
 	{
-		internal readonly List<AcadView> m_oList = new List<AcadView>();
-
-		public int Count
-		{
-			get { return m_oList.Count; }
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return m_oList.GetEnumerator();
-		}
 	}
 
 	public class AcadView
