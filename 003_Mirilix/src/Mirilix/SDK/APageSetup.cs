@@ -90,12 +90,13 @@ namespace Mirilix.SDK
 		/// <summary> The shared setup chosen as the site's default, "" when none. </summary>
 		public string DefaultPageSetup
 		{
-			get
-			{
-				string file = Path.Combine(GetGlobalFolder(m_sAppName), "DefaultPageSetup");
-				return File.Exists(file) ? File.ReadAllText(file).Trim() : "";
-			}
-			set { File.WriteAllText(Path.Combine(GetGlobalFolder(m_sAppName), "DefaultPageSetup"), value); }
+			get { return File.Exists(DefaultFile) ? File.ReadAllText(DefaultFile).Trim() : ""; }
+			set { File.WriteAllText(DefaultFile, value); }
+		}
+
+		private string DefaultFile
+		{
+			get { return Path.Combine(GetGlobalFolder(m_sAppName), "DefaultPageSetup"); }
 		}
 
 		public object Get(string pKey)
