@@ -1003,7 +1003,7 @@ namespace Mirilix.Tab
 					case 1:
 						doc.PageSetup.Initialize(doc, pbPageSetupTypeEnu.pbPageSetupTypeCustom);
 						break;
-					case 2:
+					default:
 						doc.PageSetup.Initialize(doc, pbPageSetupTypeEnu.pbPageSetupTypeSite);
 						break;
 				}

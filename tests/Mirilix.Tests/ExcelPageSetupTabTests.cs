@@ -137,6 +137,21 @@ namespace Mirilix.Tests
 		}
 
 		[Fact]
+		public void ASharedSetupPastTheFirstKeepsItsValuesWithStandardMargins()
+		{
+			Saved(2, "Alpha", ps => { });
+			Saved(2, "Wide", ps =>
+			{
+				ps.Set("UseStandardMargins", 1);
+				ps.Set("Zoom", 150);
+			});
+			Open();
+			Assert.Equal(3, Selection.SelectedIndex);
+			Assert.Equal(150m, Find<NumericUpDown>("numericUpDownAdjustTo").Value);
+			Assert.Equal(150, m_oPageSetup.GetInt("Zoom"));
+		}
+
+		[Fact]
 		public void StandardMarginsFillsTheDefaultMarginsAndLocksThem()
 		{
 			Saved(1, "Custom", ps => ps.Set("PaperMarginTop", 144.0));

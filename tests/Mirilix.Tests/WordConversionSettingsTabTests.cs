@@ -144,6 +144,8 @@ namespace Mirilix.Tests
 			CheckBox bookmarks = Ui.Find<CheckBox>(dialog, "checkBoxBookmarks");
 			RadioButton headings = Ui.Find<RadioButton>(dialog, "radioButtonBookmarksHeadings");
 			ComboBox headingList = Ui.Find<ComboBox>(dialog, "comboBoxBookmarksHeadings");
+			// Loaded with bookmarks off, no bookmark option can be chosen.
+			Assert.False(headings.Enabled || Ui.Find<RadioButton>(dialog, "radioButtonBookmarksToc").Enabled || headingList.Enabled);
 			bookmarks.Checked = true;
 			headings.Checked = true;
 			Assert.True(headingList.Enabled);
@@ -152,6 +154,15 @@ namespace Mirilix.Tests
 			bookmarks.Checked = true;
 			Ui.Find<RadioButton>(dialog, "radioButtonBookmarksToc").Checked = true;
 			Assert.False(headingList.Enabled);
+
+			// Loaded with bookmarks on and the table of contents chosen, the heading levels are off.
+			ConversionSettings settings = new ConversionSettings(APP);
+			settings.SetString("TransferBookmarks", true);
+			settings.SetString("BookmarksType", "Contents");
+			settings.Update();
+			dialog = Open(new ConversionSettings(APP));
+			Assert.True(Ui.Find<RadioButton>(dialog, "radioButtonBookmarksToc").Enabled);
+			Assert.False(Ui.Find<ComboBox>(dialog, "comboBoxBookmarksHeadings").Enabled);
 
 			Ui.Find<RadioButton>(dialog, "radioButtonPlotPages").Checked = true;
 			Assert.True(Ui.Find<TextBox>(dialog, "textBoxPlotPages").Enabled && Ui.Find<CheckBox>(dialog, "checkBoxAbsolutePages").Enabled);
