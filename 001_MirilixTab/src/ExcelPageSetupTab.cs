@@ -1611,6 +1611,7 @@ namespace Mirilix.Tab
 					}
 
 				}
+				pageSetupManager.Dispose();
 			}
 			catch (System.Exception ex)
 			{

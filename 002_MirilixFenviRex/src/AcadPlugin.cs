@@ -230,7 +230,8 @@ namespace Mirilix.FenviRex
         /// <returns>Success or Failure</returns>
         public override bool ConvertToPDF(IntPtr pHwnd, XmlTextWriter pXw, string pOutputPath, bool pPromtFileName)
         {
-            bool bRtn = true;
+            bool bRtn = false;
+            AcadDocument oAcadDoc = null;
 
             try
             {
@@ -253,11 +254,11 @@ namespace Mirilix.FenviRex
                         // Acad is a SDI focused application insofar that we may have a situation where the 
                         // user is changing from a SDI to MDI or visa versa(not likely) use the current DOC.
 
-                        AcadDocument oAcadDoc = activeDoc.AcadDoc;
+                        oAcadDoc = activeDoc.AcadDoc;
 
                         // The variable is set to 0 for the length of the conversion. The previous
-                        // value is kept in m_iAcadLsPasDocOld and restored by ResetVar after the
-                        // regen below.
+                        // value is kept in m_iAcadLsPasDocOld and restored by ResetVar on every
+                        // exit, after the regen below when the plot ran.
                         SetVar(oAcadDoc, KEY_ACADLSPASDOC, 0, ref m_iAcadLsPasDocOld);
 
                         // Open a DocServices
@@ -399,7 +400,7 @@ namespace Mirilix.FenviRex
                             oPubDoc, (string[])oLayoutPlotList.ToArray(typeof(string)), oJobOpts.Copy(), false, bIsPlotAllViews, pXw, sDefPath);
 
                         // Any nonzero result from PlotLayoutToPubDoc is treated as a failure, and
-                        // the variable reset and regen further down are skipped.
+                        // the regen further down is skipped.
                         if (eRtn != 0)
                         {
                             PushbuttonPub.log.Err(null, "PlotLayoutToPubDoc failed returning " + eRtn, null);
@@ -461,9 +462,6 @@ namespace Mirilix.FenviRex
                         // We must regen to have the original page size restored.
                         oAcadDoc.Regen(Mirilix.Interop.acad15.AcRegenType.acAllViewports);
 
-                        // Reset LSASDOC, SaveFidelity should no longer be a necessary evil.
-                        ResetVar(oAcadDoc, KEY_ACADLSPASDOC, m_iAcadLsPasDocOld);
-
                         m_oGlobalConversionSettings.Update();
                     }
 
@@ -485,6 +483,10 @@ namespace Mirilix.FenviRex
                 // The DWF flag is cleared on every exit path. This keeps the next conversion from
                 // picking up DWF printer files unless a new .dwf save-as sets it again.
                 m_bEnableDWF = false;
+
+                // Reset LSASDOC, SaveFidelity should no longer be a necessary evil.
+                if (oAcadDoc != null)
+                    ResetVar(oAcadDoc, KEY_ACADLSPASDOC, m_iAcadLsPasDocOld);
 
                 PushbuttonPub.log.Log(null, "------------------------------");
                 PushbuttonPub.log.Log(null, "-- End PDF Creation         --");
@@ -657,6 +659,7 @@ namespace Mirilix.FenviRex
                     // to check whether the switch took effect.
                     try { m_oAcadApp.Preferences.System.SingleDocumentMode = false; }
                     catch (Exception) { }
+                    m_bIsBatchEnabled = !m_oAcadApp.Preferences.System.SingleDocumentMode;
 
                     if (m_oAcadApp.Preferences.System.SingleDocumentMode)
                     {

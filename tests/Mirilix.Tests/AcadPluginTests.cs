@@ -110,7 +110,7 @@ namespace Mirilix.Tests
 			OpenDrawing();
 			Settings.SetString("PromptForFileName", false);
 			Ui.CloseWhenShown();
-			m_oPlugin.ConvertToPDF(IntPtr.Zero);
+			Assert.False(m_oPlugin.ConvertToPDF(IntPtr.Zero));
 			Assert.False(File.Exists(Path.ChangeExtension(DRAWING, ".pdf")));
 			Assert.Equal(Path.Combine(FOLDER, "host", "Plotters"), m_oApp.Preferences.Files.PrinterConfigPath);
 		}
@@ -214,6 +214,13 @@ namespace Mirilix.Tests
 			Assert.Equal(new short[] { 0, 1, 0, 0 }, new[] { m_oPlugin.GetVar(active, "ACADLSPASDOC"), m_oPlugin.GetVar(active, "PLQUIET"), m_oPlugin.GetVar(active, "FILEDIA"), m_oPlugin.GetVar(drawing, "FILEDIA") });
 			Assert.True(m_oPlugin.ResetBatchEnabled());
 			Assert.Equal(new short[] { 1, 0, 1, 1 }, new[] { m_oPlugin.GetVar(active, "ACADLSPASDOC"), m_oPlugin.GetVar(active, "PLQUIET"), m_oPlugin.GetVar(active, "FILEDIA"), m_oPlugin.GetVar(drawing, "FILEDIA") });
+
+			// In single-document mode the user is offered the switch, and batch works once it is made.
+			m_oApp.Preferences.System.SingleDocumentMode = true;
+			m_oPlugin.Hwnd = new Form().Handle; // the host's window, which owns the prompt
+			Ui.WhenShown<Form>(form => form.DialogResult = DialogResult.OK);
+			Assert.True(m_oPlugin.SetBatchEnabled());
+			Assert.False(m_oApp.Preferences.System.SingleDocumentMode);
 		}
 
 		[Fact]

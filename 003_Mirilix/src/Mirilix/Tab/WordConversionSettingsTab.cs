@@ -684,6 +684,7 @@ namespace Mirilix.Tab {
 
 				} catch (Exception) {}
 			}
+			dialog.Dispose();
 		}
 			
 
@@ -739,6 +740,7 @@ namespace Mirilix.Tab {
 		private void buttonFolderOptions_Click(object sender, EventArgs e) {
 			FolderOptionsForm form = new FolderOptionsForm(m_oPlugin.GlobalConversionSettings, USE_LAST_FOLDER);
 			form.ShowDialog(this);
+			form.Dispose();
 		}
 
 
