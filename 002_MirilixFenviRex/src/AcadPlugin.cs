@@ -199,7 +199,7 @@ namespace Mirilix.FenviRex
 
         public override bool InitializeNoApp()
         {
-            bool flag = true;
+            bool bRtn = true;
 
             try
             {
@@ -211,7 +211,7 @@ namespace Mirilix.FenviRex
             }
             finally
             {
-                PushbuttonPub.log.End(flag.ToString());
+                PushbuttonPub.log.End(bRtn.ToString());
             }
 
             return true;
@@ -219,7 +219,7 @@ namespace Mirilix.FenviRex
 
         public override bool ConvertToPDF(IntPtr pHwnd)
         {
-            bool bPrompt = ((AcadConversionSettings)m_oGlobalConversionSettings).GetBool("PromptForFileName");
+            bool bPrompt = m_oGlobalConversionSettings.GetBool("PromptForFileName");
             return ConvertToPDF(pHwnd, null, null, bPrompt);
         }
 
@@ -266,7 +266,7 @@ namespace Mirilix.FenviRex
 
                         // Plotting all views with no views defined would produce an empty plot
                         // list, so the conversion stops here before any output name is chosen.
-                        if ( ((AcadConversionSettings)m_oGlobalConversionSettings).GetInt("WhatToPlot") == 2 && ((AcadViews)oAcadDoc.Views).Count == 0)
+                        if ( m_oGlobalConversionSettings.GetInt("WhatToPlot") == 2 && oAcadDoc.Views.Count == 0)
                         {
 
                             PushbuttonPub.log.Err(null, "Can not plot all views, Active Document view count is zero.", null);
@@ -274,15 +274,15 @@ namespace Mirilix.FenviRex
                             return false;
                         }
 
-                        string exType = ((AcadConversionSettings)m_oGlobalConversionSettings).GetString("DefaultFileType");
+                        string exType = m_oGlobalConversionSettings.GetString("DefaultFileType");
                         if (exType == null || exType.Length == 0)
                         {
                             exType = ".pdf";
                         }
 
                         string sLayPostPend = "";
-                        if (((AcadConversionSettings)m_oGlobalConversionSettings).GetInt("WhatToPlot") == 0
-                            && ((AcadConversionSettings)m_oGlobalConversionSettings).GetBool("AppendLayoutName"))
+                        if (m_oGlobalConversionSettings.GetInt("WhatToPlot") == 0
+                            && m_oGlobalConversionSettings.GetBool("AppendLayoutName"))
                         {
                             // The current sheet name is appended only when a single tab is
                             // plotted. Backslashes are replaced because they would otherwise be
@@ -305,7 +305,7 @@ namespace Mirilix.FenviRex
                         }
                         else // Default PDF Names to Last Folders If Set
                         {
-                            string sUseLastPdfFolder = ((AcadConversionSettings)m_oGlobalConversionSettings).GetString("UseLastPDFFolder");
+                            string sUseLastPdfFolder = m_oGlobalConversionSettings.GetString("UseLastPDFFolder");
 
                             // UseLastPDFFolder "1" reuses the folder saved after the last
                             // successful save, and "2" uses the projects folder. Either one is
@@ -313,13 +313,13 @@ namespace Mirilix.FenviRex
                             switch (sUseLastPdfFolder)
                             {
                                 case "1":
-                                    string sLastFolder = ((AcadConversionSettings)m_oGlobalConversionSettings).GetString("LastPDFFolder");
+                                    string sLastFolder = m_oGlobalConversionSettings.GetString("LastPDFFolder");
                                     if (sLastFolder.Length > 0){
                                         sDefPath = sLastFolder + "\\" + Path.GetFileNameWithoutExtension(sDefPath) + exType;
                                     }
                                     break;    
                                 case "2":
-                                    string sDestFolder = ((AcadConversionSettings)m_oGlobalConversionSettings).GetString("ProjectsFolder");
+                                    string sDestFolder = m_oGlobalConversionSettings.GetString("ProjectsFolder");
                                     if (sDestFolder.Length > 0){
                                         sDefPath = sDestFolder + "\\" + Path.GetFileNameWithoutExtension(sDefPath) + exType;
                                     }
@@ -340,7 +340,7 @@ namespace Mirilix.FenviRex
                         else if (pPromtFileName || Path.GetDirectoryName(sDocPath).Length == 0) // Prompt for Save Name
                         {
                             // Prompt the user for save PDF name
-                            sDefPath = oPubDoc.ShowSaveAs(new IntPtr(oAcadDoc.HWND), sDefPath, ((AcadConversionSettings)m_oGlobalConversionSettings).AppName, oJobOpts);
+                            sDefPath = oPubDoc.ShowSaveAs(new IntPtr(oAcadDoc.HWND), sDefPath, m_oGlobalConversionSettings.AppName, oJobOpts);
 
                             // these might have changed when user cancelled the dialog
                             m_oGlobalConversionSettings.Reload(); 
@@ -391,9 +391,9 @@ namespace Mirilix.FenviRex
 
                         // The active layout is remembered because plotting may switch layouts. It
                         // is put back after the plot so the user ends on the tab they started on.
-                        AcadLayout oCurLayout = (AcadLayout)oAcadDoc.ActiveLayout;
+                        AcadLayout oCurLayout = oAcadDoc.ActiveLayout;
 
-                        bool bIsPlotAllViews = ((AcadConversionSettings)m_oGlobalConversionSettings).GetInt("WhatToPlot") == 2;
+                        bool bIsPlotAllViews = m_oGlobalConversionSettings.GetInt("WhatToPlot") == 2;
 
                         // Process the PDF
                         AddToPubDocResultEnu eRtn = activeDoc.PlotLayoutToPubDoc(
@@ -409,15 +409,15 @@ namespace Mirilix.FenviRex
 
                         Application.DoEvents();
 
-                        if (((AcadLayout)oAcadDoc.ActiveLayout).Name != oCurLayout.Name)
+                        if (oAcadDoc.ActiveLayout.Name != oCurLayout.Name)
                         {
                             oAcadDoc.ActiveLayout = oCurLayout;
                         }
 
-                        if (((AcadConversionSettings)m_oGlobalConversionSettings).GetBool("LineMergeOn"))
+                        if (m_oGlobalConversionSettings.GetBool("LineMergeOn"))
                         {
-                            string sBlendMode = ((AcadConversionSettings)m_oGlobalConversionSettings).GetString("LineMergeBlendMode");
-                            string sAlpha = ((AcadConversionSettings)m_oGlobalConversionSettings).GetString("LineMergeAlpha");
+                            string sBlendMode = m_oGlobalConversionSettings.GetString("LineMergeBlendMode");
+                            string sAlpha = m_oGlobalConversionSettings.GetString("LineMergeAlpha");
                                 
                             // A malformed alpha value is swallowed here, so a bad LineMergeAlpha
                             // setting never aborts the save.
@@ -428,7 +428,7 @@ namespace Mirilix.FenviRex
                         this.OnSaveAsNotifyStub(oPubDoc);
 
                         // Saving ...
-                        pbSaveAsResultEnu eSaveAsRtn = oPubDoc.SaveAs(new IntPtr(oAcadDoc.HWND), ProductCodes, sDefPath, ((AcadConversionSettings)m_oGlobalConversionSettings).AppName);
+                        pbSaveAsResultEnu eSaveAsRtn = oPubDoc.SaveAs(new IntPtr(oAcadDoc.HWND), ProductCodes, sDefPath, m_oGlobalConversionSettings.AppName);
 
                         // Check SaveAs Return Values
                         if (eSaveAsRtn == pbSaveAsResultEnu.pbsrUserCanceled)
@@ -453,14 +453,14 @@ namespace Mirilix.FenviRex
                             this.OnSaveAsEndStub(sDefPath);
 
                             // Save The PDF Folder in the Registry
-                            ((AcadConversionSettings)m_oGlobalConversionSettings).SetString("LastPDFFolder", Path.GetDirectoryName(sDefPath));
+                            m_oGlobalConversionSettings.SetString("LastPDFFolder", Path.GetDirectoryName(sDefPath));
 
                             PushbuttonPub.log.Log(null, "PDF FILE SAVED");
                             bRtn = true;
                         }
 
                         // We must regen to have the original page size restored.
-                        oAcadDoc.Regen(Mirilix.Interop.acad15.AcRegenType.acAllViewports);
+                        oAcadDoc.Regen(AcRegenType.acAllViewports);
 
                         m_oGlobalConversionSettings.Update();
                     }
@@ -587,8 +587,7 @@ namespace Mirilix.FenviRex
         {
             string sHelp = "";
 
-            string strReg = APP_REG_KEY;
-            RegistryKey rk = Registry.LocalMachine.OpenSubKey(strReg);
+            RegistryKey rk = Registry.LocalMachine.OpenSubKey(APP_REG_KEY);
             if (rk != null)
             {
                 sHelp = (string)rk.GetValue("HelpFile");
@@ -726,7 +725,7 @@ namespace Mirilix.FenviRex
 
         private bool ValidateActiveDoc()
         {
-            bool flag = true;
+            bool bRtn = true;
 
             try
             {
@@ -757,13 +756,13 @@ namespace Mirilix.FenviRex
             catch (Exception oError)
             {
                 PushbuttonPub.log.Err(CLASS_NAME + "ValidateActiveDoc()", null, oError);
-                flag = false;
+                bRtn = false;
             }
             finally
             {
-                PushbuttonPub.log.End(flag.ToString());
+                PushbuttonPub.log.End(bRtn.ToString());
             }
-            return flag;
+            return bRtn;
         }
 
         public override string[] GetPlotLayoutList (ANativeDoc pNativeDoc)
@@ -780,16 +779,16 @@ namespace Mirilix.FenviRex
         {
             ArrayList oLayoutPlotList = new ArrayList();
 
-            int iWhatToPlot = ((AcadConversionSettings)m_oGlobalConversionSettings).GetInt("WhatToPlot");
+            int iWhatToPlot = m_oGlobalConversionSettings.GetInt("WhatToPlot");
             if ( iWhatToPlot == 0)
             {
                 // WhatToPlot 0 plots only the active tab, 1 plots the layouts in tab order and 2
                 // plots the named views. Any other value gives an empty list.
-                oLayoutPlotList.Add(((AcadLayout)pAcadDoc.ActiveLayout).Name);
+                oLayoutPlotList.Add(pAcadDoc.ActiveLayout.Name);
             }
             else if (iWhatToPlot == 1)
             {
-                bool bIncludeModel = ((AcadConversionSettings)m_oGlobalConversionSettings).GetBool("IncludeModel");
+                bool bIncludeModel = m_oGlobalConversionSettings.GetBool("IncludeModel");
 
                 // The array has one slot per layout. When the model tab is left out, one slot is
                 // dropped and every tab order is shifted down by one. For example, with 4 layouts
@@ -1036,35 +1035,35 @@ namespace Mirilix.FenviRex
                 // The newest write time of the media file among the default folder, the configured
                 // folder and the program's printer description folder is returned. The result is 0
                 // when no file is set or none exist, and -1 on error.
-                string strBbFile2 = AcadPageSetup.MEDIA_PMP_FILE;
-                string strBbFile3 = GetPC3Folder(true) + "\\" + strBbFile2;
-                string strBbFile1 = GetPC3Folder(false) + "\\" + strBbFile2;
-                string strBbFile4 = "";
-                long t2 = 0;
-                long t3 = 0;
-                long t4 = 0;
+                string sMediaFile = AcadPageSetup.MEDIA_PMP_FILE;
+                string sDefaultFile = GetPC3Folder(true) + "\\" + sMediaFile;
+                string sUserFile = GetPC3Folder(false) + "\\" + sMediaFile;
+                string sPrinterDescFile = "";
+                long tDefault = 0;
+                long tUser = 0;
+                long tPrinterDesc = 0;
 
-                try { strBbFile4 = m_oAcadApp.Preferences.Files.PrinterDescPath + "\\" + strBbFile2; }
+                try { sPrinterDescFile = m_oAcadApp.Preferences.Files.PrinterDescPath + "\\" + sMediaFile; }
                 catch (System.Exception oErr) { PushbuttonPub.log.Err(CLASS_NAME + "PmpTicks", "StrBbFile3", oErr); }
 
                 long iMaxTicks = 0;
 
-                if (System.IO.File.Exists(strBbFile3))
+                if (System.IO.File.Exists(sDefaultFile))
                 {
-                    t2 = System.IO.File.GetLastWriteTime(strBbFile3).Ticks;
+                    tDefault = System.IO.File.GetLastWriteTime(sDefaultFile).Ticks;
                 }
-                if (System.IO.File.Exists(strBbFile1))
+                if (System.IO.File.Exists(sUserFile))
                 {
-                    t3 = System.IO.File.GetLastWriteTime(strBbFile1).Ticks;
+                    tUser = System.IO.File.GetLastWriteTime(sUserFile).Ticks;
                 }
-                if (System.IO.File.Exists(strBbFile4))
+                if (System.IO.File.Exists(sPrinterDescFile))
                 {
 
-                    t4 = System.IO.File.GetLastWriteTime(strBbFile4).Ticks;
+                    tPrinterDesc = System.IO.File.GetLastWriteTime(sPrinterDescFile).Ticks;
                 }
-                iMaxTicks = t2;
-                if (t3 > iMaxTicks) { iMaxTicks = t3; }
-                if (t4 > iMaxTicks) { iMaxTicks = t4; }
+                iMaxTicks = tDefault;
+                if (tUser > iMaxTicks) { iMaxTicks = tUser; }
+                if (tPrinterDesc > iMaxTicks) { iMaxTicks = tPrinterDesc; }
 
                 return iMaxTicks;
             }
@@ -1138,7 +1137,7 @@ namespace Mirilix.FenviRex
                 SetCurVerSetting("PrinterConfigPath", strPath);
 
                 // Set new printerconfig path
-                strPath = GetPC3Folder(AcadPageSetup.UseHeidiPSDriver() ? false : true);
+                strPath = GetPC3Folder(!AcadPageSetup.UseHeidiPSDriver());
                 PushbuttonPub.log.Log(null, "Set PrinterConfigPath To: " + strPath);
 
                 if (System.IO.Directory.Exists(strPath))
@@ -1268,15 +1267,15 @@ namespace Mirilix.FenviRex
 
         public string GetMirilixPrinter()
         {
-            double sVersion = GetAutocadVersion();
+            double dVersion = GetAutocadVersion();
 
             // LineQuality 0 selects the 1200 high-resolution files, and any other value selects
             // the 600 mid-resolution files.
-            int iRes = (((AcadConversionSettings)m_oGlobalConversionSettings).GetInt("LineQuality") == 0) ? 1200 : 600;
+            int iRes = (m_oGlobalConversionSettings.GetInt("LineQuality") == 0) ? 1200 : 600;
 
             // Only version 15 and versions strictly between 15 and 16 have printer files. Any
             // other version returns an empty name.
-            if (sVersion == 15)
+            if (dVersion == 15)
             {
                 // AutoCAD 2000
 
@@ -1289,7 +1288,7 @@ namespace Mirilix.FenviRex
                     return ((iRes == 1200) ? "Mirilix PDF6 Printer HighRes.pc3" : "Mirilix PDF6 Printer MidRes.pc3");
 
             }
-            else if (sVersion > 15 && sVersion < 16)
+            else if (dVersion > 15 && dVersion < 16)
             {
                 // AutoCAD 2002
 
