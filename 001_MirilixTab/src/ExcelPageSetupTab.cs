@@ -100,8 +100,8 @@ namespace Mirilix.Tab
 		private const int PAGE_SETUP_MIRILIX_GLOBAL = 2;
 
 		// color settings
-		private const int CHART_SIZE_COLOR = 0;
-		private const int CHART_SIZE_BLACK_AND_WHITE = 1;
+		private const int COLOR_GRAYSCALE = 0;
+		private const int COLOR_BLACK_AND_WHITE = 1;
 
 		// paper orientation
 		private const int ORIENTATION_PORTRAIT = 1;
@@ -1085,16 +1085,16 @@ namespace Mirilix.Tab
 				// ************ Color ************
 				try
 				{
-					int chartSize = m_pageSetup.GetInt(DRAWING_COLOR);
+					int drawingColor = m_pageSetup.GetInt(DRAWING_COLOR);
 
-					switch (chartSize)
+					switch (drawingColor)
 					{
 						// An unknown colour value falls back to colour, matching what
 						// SavePageSetupSelection writes for anything other than black and white.
-						case CHART_SIZE_COLOR:
+						case COLOR_GRAYSCALE:
 							radioButtonColorGrayScale.Checked = true;
 							break;
-						case CHART_SIZE_BLACK_AND_WHITE:
+						case COLOR_BLACK_AND_WHITE:
 							radioButtonBlackAndWhite.Checked = true;
 							break;
 						default:
@@ -1153,9 +1153,9 @@ namespace Mirilix.Tab
 				// Print CellErrors
 				try
 				{
-					int bCellErrors = m_pageSetup.GetInt(PRINT_CELL_ERRORS);
+					int cellErrors = m_pageSetup.GetInt(PRINT_CELL_ERRORS);
 
-					switch (bCellErrors)
+					switch (cellErrors)
 					{
 						// The combo positions map to Excel's XlPrintErrors values.
 						// SavePageSetupSelection uses the same index order and must be changed
@@ -1198,9 +1198,9 @@ namespace Mirilix.Tab
                 {
                     // The zoom control accepts 10 to 400. A stored value outside that range
                     // throws, and the catch leaves the scale radio buttons unchanged.
-                    numericUpDownAdjustTo.Value = (decimal)m_pageSetup.GetInt(ZOOM);
-                    numericUpDownFitToPagesTall.Value = (decimal)m_pageSetup.GetInt(FIT_TO_PAGES_TALL);
-                    numericUpDownFitToPagesWide.Value = (decimal)m_pageSetup.GetInt(FIT_TO_PAGES_WIDE);
+                    numericUpDownAdjustTo.Value = m_pageSetup.GetInt(ZOOM);
+                    numericUpDownFitToPagesTall.Value = m_pageSetup.GetInt(FIT_TO_PAGES_TALL);
+                    numericUpDownFitToPagesWide.Value = m_pageSetup.GetInt(FIT_TO_PAGES_WIDE);
 
                     if (m_pageSetup.GetBool(USE_ZOOM))
                     {
